@@ -56,7 +56,18 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) => Console.WriteLine(message);
+        private static string son;
+        private static int sonKare = -1;
+
+        // A line repeated on every frame prints once, as the console's Collapse shows it.
+        public static void Log(object message)
+        {
+            string satir = message?.ToString();
+            bool tekrar = satir == son && Time.frameCount <= sonKare + 1;
+            son = satir;
+            sonKare = Time.frameCount;
+            if (!tekrar) Console.WriteLine(satir);
+        }
     }
 
     public static class Application
