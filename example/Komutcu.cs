@@ -119,7 +119,7 @@ public sealed class Komutcu
         Transform oyuncu = Sahne.Bul("Oyuncu").transform;
         float egim = Sahne.Bul("OyuncuKamera").transform.localRotation.eulerAngles.x;
         Camera kamera = Camera.main;
-        sb.AppendLine(F("player {0} facing {1:F0}°, looking {2:F0}° down", oyuncu.position, oyuncu.rotation.eulerAngles.y, egim > 180f ? egim - 360f : egim));
+        sb.AppendLine(F("player {0} facing {1:F0}°, camera pitch {2:F0}°", oyuncu.position, oyuncu.rotation.eulerAngles.y, egim > 180f ? egim - 360f : egim));
         sb.AppendLine(kamera != null ? F("camera {0}, field of view {1:F0}", kamera.name, kamera.fieldOfView) : "camera none");
         sb.AppendLine(F("cursor {0}{1}, time scale {2}, volume {3:F2}, frame cap {4} (vSync {5}), fog {6} {7:F4}",
             Cursor.lockState, Cursor.visible ? " visible" : "", Time.timeScale, AudioListener.volume,

@@ -5,8 +5,6 @@ using Xunit;
 
 public class MenuTestleri
 {
-    private static string Yazi(string ad) => Oyun.Bul<TextMeshProUGUI>(ad).text;
-
     [Fact]
     public void AcilisMenuyuVeKayitliAyarlariGosterir()
     {
@@ -27,10 +25,10 @@ public class MenuTestleri
         Oyun.YenidenBaslat();
         Oyun.Komut("click Ayarlar");
         Assert.Equal(0.3f, Oyun.Bul<Slider>("MenuSes").value);
-        Assert.Equal("% 30", Yazi("MenuSesYazi"));
-        Assert.Equal("95", Yazi("MenuFovYazi"));
+        Assert.Equal("% 30", Oyun.Yazi("MenuSesYazi"));
+        Assert.Equal("95", Oyun.Yazi("MenuFovYazi"));
         Assert.Equal(95f, Oyun.Bul<Camera>("OyuncuKamera").fieldOfView);
-        Assert.Equal("7.5", Yazi("MenuHassasiyetYazi"));
+        Assert.Equal("7.5", Oyun.Yazi("MenuHassasiyetYazi"));
         Assert.Equal(0, Oyun.Bul<TMP_Dropdown>("MenuFps").value);
         Assert.Equal(30, Application.targetFrameRate);
         Assert.False(Oyun.Bul<Toggle>("EgitimToggle").isOn);
@@ -44,8 +42,8 @@ public class MenuTestleri
         Oyun.Komut("click Ayarlar\nset MenuSes 0.75\nset MenuFov 85.4\nset MenuHassasiyet 4\nset MenuFps 120\nset EgitimToggle off");
         Assert.Equal(0.75f, AudioListener.volume);
         Assert.Equal(85.4f, Oyun.Bul<Camera>("OyuncuKamera").fieldOfView);
-        Assert.Equal("85", Yazi("MenuFovYazi"));
-        Assert.Equal("4.0", Yazi("MenuHassasiyetYazi"));
+        Assert.Equal("85", Oyun.Yazi("MenuFovYazi"));
+        Assert.Equal("4.0", Oyun.Yazi("MenuHassasiyetYazi"));
         Assert.Equal(120, Application.targetFrameRate);
         Oyun.Komut("click AyarlarKapat");
         Assert.True(Oyun.Bul("AnaMenu").activeSelf);
@@ -57,7 +55,7 @@ public class MenuTestleri
 
         Oyun.YenidenBaslat();
         Assert.Equal(0.75f, AudioListener.volume);
-        Assert.Equal("% 75", Yazi("MenuSesYazi"));
+        Assert.Equal("% 75", Oyun.Yazi("MenuSesYazi"));
         Assert.Equal(85.4f, Oyun.Bul<Slider>("MenuFov").value);
         Assert.Equal(120, Application.targetFrameRate);
         Assert.False(Oyun.Bul<Toggle>("EgitimToggle").isOn);
@@ -88,7 +86,7 @@ public class MenuTestleri
         foreach ((string deger, string yazi) in new[] { ("60.4", "MİNİMUM"), ("61", "61"), ("109.4", "109"), ("109.6", "MAKSİMUM") })
         {
             Oyun.Komut("set MenuFov " + deger);
-            Assert.Equal(yazi, Yazi("MenuFovYazi"));
+            Assert.Equal(yazi, Oyun.Yazi("MenuFovYazi"));
         }
     }
 
@@ -113,13 +111,13 @@ public class MenuTestleri
         Assert.Equal(0, AnahtarManager.toplananAnahtar);
         Assert.True(Oyun.Bul("Kasa1").activeSelf);
         Assert.False(Oyun.Bul<FanusManager>("Fanus").buyumeAktif);
-        Assert.Equal("DÜŞÜK SICAKLIK", Yazi("Durum"));
-        Assert.Equal("Can 100/100", Yazi("CanYazi"));
+        Assert.Equal("DÜŞÜK SICAKLIK", Oyun.Yazi("Durum"));
+        Assert.Equal("Can 100/100", Oyun.Yazi("CanYazi"));
         OxygenSliderManager osm = Oyun.Bul<OxygenSliderManager>("Oyuncu");
         Assert.Equal(45f, osm.maxOxygen);
         Assert.Equal(45f, osm.currentOxygen);
         Oyun.Komut("goto Market");
-        Assert.StartsWith("TANK SV.2", Yazi("MarketYazi"));
+        Assert.StartsWith("TANK SV.2", Oyun.Yazi("MarketYazi"));
         Assert.Equal(new Vector3(20f, 1f, 0f).ToString(), Oyun.Bul("Oyuncu").transform.position.ToString());
         Oyun.Komut("goto YeniOyunSpawn\npress Escape\nclick KaydetVeCik\nclick YeniOyun");
         Assert.Equal(Vector3.zero.ToString(), (Oyun.Bul("Oyuncu").transform.position - new Vector3(0f, 1f, 0f)).ToString());
@@ -159,10 +157,10 @@ public class MenuTestleri
         OxygenSliderManager osm = Oyun.Bul<OxygenSliderManager>("Oyuncu");
         Assert.Equal(60f, osm.maxOxygen);
         Assert.InRange(osm.currentOxygen, oksijen - 0.2f, oksijen);
-        Assert.Equal("Açlık 7/10", Yazi("YemekYazi"));
+        Assert.Equal("Açlık 7/10", Oyun.Yazi("YemekYazi"));
         Assert.Equal(3, PlayerPrefs.GetInt("ToplamPatates"));
         Oyun.Komut("goto Market");
-        Assert.StartsWith("TANK SV.3", Yazi("MarketYazi"));
+        Assert.StartsWith("TANK SV.3", Oyun.Yazi("MarketYazi"));
         Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
     }
 

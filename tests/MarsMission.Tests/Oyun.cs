@@ -53,6 +53,10 @@ public static class Oyun
 
     public static T Bul<T>(string ad) => Sahne.Bul(ad).GetComponent<T>();
 
+    public static string Yazi(string ad) => Bul<TMPro.TMP_Text>(ad).text;
+
+    public static int Say(string cikti, string parca) => cikti.Split(parca).Length - 1;
+
     private static string Oynat(Action eylem)
     {
         StringWriter yazi = new StringWriter();
