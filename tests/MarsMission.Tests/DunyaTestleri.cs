@@ -104,8 +104,8 @@ public class DunyaTestleri
         Transform oyuncu = Oyun.Bul("Oyuncu").transform;
         Renderer duvar = Oyun.Bul<Renderer>("SinirDuvari");
         Material mat = duvar.material;
-        // The wall's near face is at z = 149.5: 70 units away it is hidden, 37.5 half-way, 5 or closer at 0.58.
-        foreach ((float z, float alfa) in new[] { (79.5f, 0f), (112f, 0.29f), (144.5f, 0.58f), (149f, 0.58f) })
+        // The wall's near face is at z = 149.5: 70 units away it is hidden, then a smooth step to 0.58 at 5 units.
+        foreach ((float z, float alfa) in new[] { (79.5f, 0f), (112f, 0.29f), (95.75f, 0.0906f), (144.5f, 0.58f), (149f, 0.58f) })
         {
             oyuncu.position = new Vector3(0f, 1f, z);
             Oyun.Komut("wait 0.02");

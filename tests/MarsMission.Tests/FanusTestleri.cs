@@ -43,7 +43,13 @@ public class FanusTestleri
         Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
         Oyun.Komut("press F\npress Escape");
         Assert.False(Oyun.Bul("TerminalCanvas").activeSelf);
-        Oyun.Komut("press F\ngoto Kasa1");
+        // Walked up to, it stays open: the body slides to a stop on the ground.
+        Oyun.Komut("hold S 0.4\nhold W 0.2\npress F\nwait 2");
+        float z = Oyun.Bul("Oyuncu").transform.position.z;
+        Oyun.Komut("wait 1");
+        Assert.Equal(z, Oyun.Bul("Oyuncu").transform.position.z);
+        Assert.True(Oyun.Bul("TerminalCanvas").activeSelf);
+        Oyun.Komut("goto Kasa1");
         Assert.False(Oyun.Bul("TerminalCanvas").activeSelf);
         Assert.False(Oyun.Bul("TerminalYazi").activeSelf);
         Assert.True(pc.enabled);
@@ -193,6 +199,18 @@ public class FanusTestleri
         Assert.False(Oyun.Bul<Button>("Onayla").interactable);
         Fanus.SetBuyumeState(0f, 0f, 0f, false);
         Assert.True(Oyun.Bul<Button>("Onayla").interactable);
+    }
+
+    [Fact]
+    public void BitkiEvreleriYuzdeyeGoreDegisir()
+    {
+        Oyun.Baslat();
+        PlantVisualizer bitki = Oyun.Bul<PlantVisualizer>("Bitki1");
+        foreach ((float yuzde, bool ekili, int evre) in new[] { (99f, false, 0), (32.9f, true, 1), (33f, true, 2), (65.9f, true, 2), (66f, true, 3), (99.9f, true, 3), (100f, true, 4) })
+        {
+            bitki.YuzdeyeGoreGuncelle(yuzde, ekili);
+            for (int e = 0; e < 5; e++) Assert.Equal(e == evre, Oyun.Bul("Bitki1Evre" + e).activeSelf);
+        }
     }
 
     [Fact]
