@@ -15,15 +15,11 @@ public static class Oyun
 {
     private static readonly Komutcu komutcu = new Komutcu();
 
-    /// <summary>A new start of the program; a new folder, unless the run goes on with the last one's PlayerPrefs file.</summary>
+    /// <summary>A new start of the program; with no PlayerPrefs file, unless the run goes on with the last one's.</summary>
     public static void Baslat(bool ayniKlasor = false)
     {
-        if (!ayniKlasor)
-        {
-            string klasor = Path.Combine(Path.GetTempPath(), "marsmission-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(klasor);
-            Directory.SetCurrentDirectory(klasor);
-        }
+        Directory.SetCurrentDirectory(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "marsmission-tests")).FullName);
+        if (!ayniKlasor) File.Delete(PlayerPrefs.FileName);
         Kasa.toplananKasalar = new List<string>();
         AnahtarManager.toplananAnahtar = 0;
         SaveManager.isLoading = false;
