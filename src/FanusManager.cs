@@ -114,11 +114,11 @@ public class FanusManager : MonoBehaviour
     void Update()
     {
         // During growth the coroutine owns the status text, and refreshing it here would overwrite
-        // the percentage.
+        // the percentage. A finished or loaded cycle keeps its message until the dome is reset.
         if (!buyumeAktif)
         {
             ArayuzMetinleriniGuncelle();
-            SistemDurumunuKontrolEt();
+            if (gecenZaman == 0f) SistemDurumunuKontrolEt();
         }
     }
 
@@ -142,6 +142,12 @@ public class FanusManager : MonoBehaviour
         else if (siddetSlider.value < minIsikSiddeti)
         {
             mesaj = "DÜŞÜK IŞIK ŞİDDETİ";
+        }
+
+        // A start refused for resources keeps its reason until they are raised.
+        else if (progressStatsText.text == "KAYNAK YETERSİZ" && (suSlider.value < 1f || karboSlider.value < 1f))
+        {
+            mesaj = "KAYNAK YETERSİZ";
         }
 
         progressStatsText.text = mesaj;
@@ -612,6 +618,8 @@ public class FanusManager : MonoBehaviour
         TumBitkileriGuncelleYuzdeyle(100f, true);
         int finalPatatesSayisi = Mathf.FloorToInt(maxPatates);
         PatatesModelleriniGuncelle(finalPatatesSayisi);
+        // Clamped as in BuyumeSureci, so the harvest ratio is exactly 1.
+        gecenZaman = toplamSureSaniye;
         hasatButonu.interactable = true;
         buyumeAktif = false;
     }

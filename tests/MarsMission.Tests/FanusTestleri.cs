@@ -97,6 +97,8 @@ public class FanusTestleri
         Oyun.Komut("wait 21.1");
         Assert.False(Fanus.buyumeAktif);
         Assert.True(Oyun.Bul<Button>("Hasat").interactable);
+        Assert.Equal("%100 - HASAT İÇİN HAZIR", Oyun.Yazi("Durum"));
+        Assert.Equal("%100 - HASAT İÇİN HAZIR", Oyun.Yazi("Durum3D"));
         Assert.Equal(1f, Oyun.Bul<Slider>("Ilerleme").value);
         Assert.True(Oyun.Bul("Bitki1Evre4").activeSelf);
         Assert.True(Oyun.Bul("PatatesModeli4").activeSelf);
@@ -191,9 +193,11 @@ public class FanusTestleri
         Assert.True(Oyun.Bul<Button>("Hasat").interactable);
         Assert.False(Oyun.Bul<Button>("Onayla").interactable);
         Assert.True(Oyun.Bul("PatatesModeli3").activeSelf);
+        Assert.Equal("%100 - HASAT İÇİN HAZIR", Oyun.Yazi("Durum"));
 
         // Still: the progress shows and the inputs stay locked unless it is zero.
         Fanus.SetBuyumeState(20f, 60f, 3f, false);
+        Oyun.Komut("wait 0.1");
         Assert.Equal("% 33", Oyun.Yazi("Durum"));
         Assert.False(Oyun.Bul<Button>("Hasat").interactable);
         Assert.False(Oyun.Bul<Button>("Onayla").interactable);
