@@ -40,6 +40,8 @@ public class Kasa : MonoBehaviour
                 sesKaynagi.PlayOneShot(anahtarSesi);
             }
             toplananKasalar.Add(kasaID);
+            // A hidden crate gets no exit message, so the flag is cleared here.
+            oyuncuYakin = false;
             gameObject.SetActive(false);
         }
     }

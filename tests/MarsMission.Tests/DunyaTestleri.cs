@@ -63,6 +63,11 @@ public class DunyaTestleri
         Oyun.Komut("press H");
         Assert.Equal(4, AnahtarManager.toplananAnahtar);
         Assert.Equal("Anahtar bulundu 4/4", Oyun.Yazi("AnahtarYazi"));
+
+        // A new game brings the crate back, and F far from it takes nothing.
+        Oyun.Komut("press Escape\nclick KaydetVeCik\nclick YeniOyun\npress F");
+        Assert.True(Oyun.Bul("Kasa3").activeSelf);
+        Assert.Equal(0, AnahtarManager.toplananAnahtar);
     }
 
     [Fact]
