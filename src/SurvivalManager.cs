@@ -66,6 +66,19 @@ public class SurvivalManager : MonoBehaviour
 
     void Start()
     {
+        if (playerController == null) playerController = FindObjectOfType<PlayerController>();
+        if (oxygenManager == null) oxygenManager = FindObjectOfType<OxygenSliderManager>();
+
+        // Envanter Gizli Başlasın
+        if (envanterPaneli != null) envanterPaneli.SetActive(false);
+
+        // Kurtarma Ekranı Gizli Başlasın
+        if (kurtarmaCanvasGroup != null)
+        {
+            kurtarmaCanvasGroup.alpha = 0f;
+            kurtarmaCanvasGroup.gameObject.SetActive(false);
+        }
+
         // While loading, SaveManager supplies the values and calls UIInitialize, so the defaults
         // here must not run.
         if (SaveManager.isLoading) return;
@@ -87,19 +100,6 @@ public class SurvivalManager : MonoBehaviour
             yemekSlider.maxValue = maxGorunenAcilik;
             yemekSlider.value = guncelAclik;
         }
-
-        // Envanter Gizli Başlasın
-        if (envanterPaneli != null) envanterPaneli.SetActive(false);
-
-        // Kurtarma Ekranı Gizli Başlasın
-        if (kurtarmaCanvasGroup != null)
-        {
-            kurtarmaCanvasGroup.alpha = 0f;
-            kurtarmaCanvasGroup.gameObject.SetActive(false);
-        }
-
-        if (playerController == null) playerController = FindObjectOfType<PlayerController>();
-        if (oxygenManager == null) oxygenManager = FindObjectOfType<OxygenSliderManager>();
     }
 
     void Update()

@@ -142,6 +142,10 @@ public class MenuTestleri
         float oksijen = Oyun.Bul<OxygenSliderManager>("Oyuncu").currentOxygen;
 
         Oyun.YenidenBaslat();
+        // Links left empty in the scene are found on a load as on a new game.
+        SurvivalManager sm = Oyun.Bul<SurvivalManager>("Hayatta");
+        sm.playerController = null;
+        sm.oxygenManager = null;
         Oyun.Komut("click Devam\nwait 0.1");
         Assert.False(SaveManager.isLoading);
         Assert.Equal(konum, Oyun.Bul("Oyuncu").transform.position.ToString());
@@ -162,6 +166,11 @@ public class MenuTestleri
         Oyun.Komut("goto Market");
         Assert.StartsWith("TANK SV.3", Oyun.Yazi("MarketYazi"));
         Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+        Oyun.Komut("hold W 10.1");
+        Assert.Equal("Açlık 6/10", Oyun.Yazi("YemekYazi"));
+        osm.currentOxygen = 0f;
+        Oyun.Komut("wait 1.01");
+        Assert.Equal(80f, sm.guncelCan);
     }
 
     [Fact]
