@@ -305,7 +305,11 @@ public class TutorialManager : MonoBehaviour
             panelIndex = 0;
             currentState = TutorialState.MarketPanelleri; 
             if (marketPanelleri.Length > 0) PaneliGoster(marketPanelleri, 0);
-            else currentState = TutorialState.MarketeGit;
+            else
+            {
+                currentState = TutorialState.MarketeGit;
+                playerController.canMove = true;
+            }
         }
     }
 
@@ -317,7 +321,13 @@ public class TutorialManager : MonoBehaviour
             panelIndex = 0;
             currentState = TutorialState.FinalPanelleri;
             if (finalPanelleri.Length > 0) PaneliGoster(finalPanelleri, 0);
-            else EgitimiKapat();
+            else
+            {
+                playerController.canMove = true;
+                PlayerPrefs.SetInt("TutorialOynat", 0);
+                PlayerPrefs.Save();
+                EgitimiKapat();
+            }
         }
     }
 

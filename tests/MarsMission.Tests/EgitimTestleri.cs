@@ -62,6 +62,22 @@ public class EgitimTestleri
     }
 
     [Fact]
+    public void BosPanelDizileriEgitimiTakmaz()
+    {
+        Oyun.Baslat();
+        Egitim.marketPanelleri = new GameObject[0];
+        Egitim.finalPanelleri = new GameObject[0];
+        Oyun.YeniOyun(egitim: true);
+        Oyun.Komut("goto Terminal\npress Mouse0\npress Mouse0\npress F\nset Isik 700\nset Siddet 100\nset Sicaklik 32\nset Su 1\nset Karbo 1\nclick Onayla\nwait 45\nclick Hasat");
+        Assert.Equal(MarketeGit, Egitim.currentState);
+        Assert.True(Oyuncu.canMove);
+        Oyun.Komut("goto Market\npress F");
+        Assert.Equal(Kapali, Egitim.currentState);
+        Assert.True(Oyuncu.canMove);
+        Assert.Equal(0, PlayerPrefs.GetInt("TutorialOynat", 1));
+    }
+
+    [Fact]
     public void KapaliEgitimYeniOyundaBaslamaz()
     {
         Oyun.Baslat();
