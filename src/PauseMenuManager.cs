@@ -70,7 +70,7 @@ public class PauseMenuManager : MonoBehaviour
         }
 
         // 3. HASSASİYET: PlayerPrefs'teki kayıtlı fare hızını getir ve yaz
-        hassasiyetSlider.value = PlayerPrefs.GetFloat("MouseHassasiyeti", 5f);
+        hassasiyetSlider.value = PlayerPrefs.GetFloat("MouseHassasiyeti", 2f);
         HassasiyetAyarla(hassasiyetSlider.value);
 
         // 4. FPS: PlayerPrefs'teki FPS Index'ini getir ve Hedef FPS ile eşleştir
