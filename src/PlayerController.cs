@@ -170,9 +170,9 @@ public class PlayerController : MonoBehaviour
         Vector3 hareketVektoru = (transform.right * hareketGirdisi.x + transform.forward * hareketGirdisi.y) * curAktifHiz;
         
         // Anlık hız ile olması gerekenin vektörel farkı
-        Vector3 itkiLeri = hareketVektoru - rb.linearVelocity;
-        itkiLeri.y = 0; // Yukarı aşağıya ivme verip sıçramasını engelle
-        rb.AddForce(itkiLeri, ForceMode.VelocityChange);
+        Vector3 itki = hareketVektoru - rb.linearVelocity;
+        itki.y = 0; // Yukarı aşağıya ivme verip sıçramasını engelle
+        rb.AddForce(itki, ForceMode.VelocityChange);
 
         // Eğer havadaysa ve yukarı gitmiyorsa ekstra yer çekimi ekle
         if (!zemindeMi && rb.linearVelocity.y < 0)

@@ -19,8 +19,7 @@ public class SpektrumArkaplan : MonoBehaviour
         {
             // Dividing by 255 maps pixel 0 to 0 and pixel 255 to exactly 1, so both gradient ends
             // appear.
-            float hareket = i / 255f;
-            tex.SetPixel(i, 0, renkGecisi.Evaluate(hareket));
+            tex.SetPixel(i, 0, renkGecisi.Evaluate(i / 255f));
         }
         
         tex.Apply();

@@ -244,8 +244,8 @@ public class SurvivalManager : MonoBehaviour
         if (canDurumText != null) canDurumText.text = $"Can {Mathf.RoundToInt(guncelCan)}/{Mathf.RoundToInt(maxCan)}";
         if (yemekDurumText != null)
         {
-            float curAcik = Mathf.Min(guncelAclik, maxGorunenAcilik);
-            yemekDurumText.text = $"Açlık {Mathf.RoundToInt(curAcik)}/{Mathf.RoundToInt(maxGorunenAcilik)}";
+            float gorunenAclik = Mathf.Min(guncelAclik, maxGorunenAcilik);
+            yemekDurumText.text = $"Açlık {Mathf.RoundToInt(gorunenAclik)}/{Mathf.RoundToInt(maxGorunenAcilik)}";
         }
     }
 

@@ -197,10 +197,10 @@ public class TutorialManager : MonoBehaviour
 
             case TutorialState.MarketeGit:
                 // Mesafeyi Y eksenini yok sayarak hesaplıyoruz
-                Vector3 oyuncuYatarYPos2 = new Vector3(playerController.transform.position.x, 0, playerController.transform.position.z);
-                Vector3 marketYatarYPos2 = new Vector3(marketHedefNoktasi.position.x, 0, marketHedefNoktasi.position.z);
+                Vector3 oyuncuYatayPos2 = new Vector3(playerController.transform.position.x, 0, playerController.transform.position.z);
+                Vector3 marketYatayPos = new Vector3(marketHedefNoktasi.position.x, 0, marketHedefNoktasi.position.z);
 
-                if (Vector3.Distance(oyuncuYatarYPos2, marketYatarYPos2) < 3f)
+                if (Vector3.Distance(oyuncuYatayPos2, marketYatayPos) < 3f)
                 {
                     currentState = TutorialState.LvlAlmaBekleme;
                 }
