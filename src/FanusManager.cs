@@ -160,11 +160,11 @@ public class FanusManager : MonoBehaviour
 
     public void ArayuzMetinleriniGuncelle()
     {
-        isikText.text = "" + Mathf.RoundToInt(isikSlider.value) + " nm";
+        isikText.text = Mathf.RoundToInt(isikSlider.value) + " nm";
         siddetText.text = "% " + Mathf.RoundToInt(siddetSlider.value);
-        suText.text = "" + suSlider.value.ToString("F1") + " L";
-        karboText.text = "" + karboSlider.value.ToString("F1") + " mol";
-        sicaklikText.text = "" + sicaklikSlider.value.ToString("F1") + " °C";
+        suText.text = suSlider.value.ToString("F1") + " L";
+        karboText.text = karboSlider.value.ToString("F1") + " mol";
+        sicaklikText.text = sicaklikSlider.value.ToString("F1") + " °C";
 
         if (isikSlider3D != null) isikSlider3D.value = isikSlider.value;
         if (siddetSlider3D != null) siddetSlider3D.value = siddetSlider.value;
