@@ -22,34 +22,34 @@ public class PlantVisualizer : MonoBehaviour
         // Eğer growthStageModels dizisi tamamen boşsa, hiçbir şey yapma
         if (growthStageModels == null || growthStageModels.Length == 0) return;
 
-        int hedefSahneIndex = 0;
+        int hedefEvreIndex = 0;
 
         // An unplanted plot always shows model 0 whatever the percentage; e.g. 70 percent planted
         // shows model 3.
         if (!tohumEkiliMi)
         {
-            hedefSahneIndex = 0; // Toprak boş, model 0
+            hedefEvreIndex = 0; // Toprak boş, model 0
         }
         else if (anlikYuzde >= 100f)
         {
-            hedefSahneIndex = 4; // Hasada hazır, Model 4
+            hedefEvreIndex = 4; // Hasada hazır, Model 4
         }
         else if (anlikYuzde >= 66f)
         {
-            hedefSahneIndex = 3; // 66-99 arası Model 3
+            hedefEvreIndex = 3; // 66-99 arası Model 3
         }
         else if (anlikYuzde >= 33f)
         {
-            hedefSahneIndex = 2; // 33-65 arası Model 2
+            hedefEvreIndex = 2; // 33-65 arası Model 2
         }
         else // 33'ün altı
         {
-            hedefSahneIndex = 1; // Model 1
+            hedefEvreIndex = 1; // Model 1
         }
 
         // The array needs at least 5 entries for every stage to appear; a missing index just hides
         // all models.
-        SetGrowthStage(hedefSahneIndex);
+        SetGrowthStage(hedefEvreIndex);
     }
 
     private void SetGrowthStage(int stageIndex)
